@@ -3,8 +3,6 @@ using System.Linq;
 using melroDor;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class ExerciseTests
 {
     [Fact]

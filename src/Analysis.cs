@@ -80,15 +80,15 @@ namespace melroDor
                         }
                     }                    
                 }
+                if (start > end)
+                {
+                    break;
+                }
                 // The first run is always skipped, so the sample-0 segment never contributes a
                 // peak even if it holds the largest value.
                 if (start != 0)
                 {
-                    if (start > end)
-                    {
-                        break;
-                    }
-                    else if (start == end)
+                    if (start == end)
                     {
                         retVal.Add(start);
                     }

@@ -94,11 +94,10 @@ namespace melroDor
                     }
                     else if (start < end)
                     {
-                        // Picks the sample with the largest absolute Y in [start, end), so the
-                        // last sample of a run of length > 1 is never chosen. IndexOf returns the
-                        // first equal Point, so a duplicate earlier in the curve yields that
-                        // earlier index.
-                        retVal.Add(curvePoints.IndexOf(curvePoints.GetRange(start, end - start).OrderByDescending(item => Math.Abs(item.Y)).First()));                        
+                        // Picks the sample with the largest absolute Y in [start, end]. IndexOf
+                        // returns the first equal Point, so a duplicate earlier in the curve
+                        // yields that earlier index.
+                        retVal.Add(curvePoints.IndexOf(curvePoints.GetRange(start, end - start + 1).OrderByDescending(item => Math.Abs(item.Y)).First()));                        
                     }
                 }
             }

@@ -120,6 +120,11 @@ namespace melroDor
         /// </summary>
         private int counterP10;
         private int counterP15;
+        /// <summary>
+        /// Number of analysed curves: 1 for a single curve, summed over the sub-results in
+        /// uniteSubResults. The counters above are scaled by it.
+        /// </summary>
+        private int countCurves;
 
         public int CountPercent10 { get { return counterP10; } }
         public int CountPercent15 { get { return counterP15; } }
@@ -234,7 +239,6 @@ namespace melroDor
             List<AnalysisResults> listSubResults = new List<AnalysisResults>();
             foreach (MinimalSubExercise subExercise in listSubExercise)
             { listSubResults.Add(new AnalysisResults(subExercise, axis, profile)); }
-            // Each subexercise counts as one sub-result here, even when it covers two axes.
             uniteSubResults(listSubResults);
         }
         // ###########################################################
@@ -275,6 +279,7 @@ namespace melroDor
         {
             init();
             activeProfile = profile;
+            countCurves = 1;
             // Konvertiere Kurve in Punkte von Hoch- und Tiefpunkten
             List<Point> peakPoints = Analysis.getPeakPoints(curvePoints);
             // Extrahiere Hochpunkte
@@ -351,6 +356,7 @@ namespace melroDor
                 { counterP10 += subResult.CountPercent10; }
                 if (subResult.CountPercent15 >= 0)
                 { counterP15 += subResult.CountPercent15; }
+                countCurves += subResult.countCurves;
             }
             // mach mittelwert
             foreach (int i in Enum.GetValues(typeof(ParameterID)))
@@ -364,12 +370,12 @@ namespace melroDor
             listResultParameters[(int)ParameterID.Percent10].Value = Convert.ToDouble(counterP10);
             listResultParameters[(int)ParameterID.Percent15].Value = Convert.ToDouble(counterP15);
             // class
-            setClassResults(listSubResults.Count);
+            setClassResults(countCurves);
         }
 
         // *************************************************************
         // setzt klassenWerte (nach jeder änderung neu aufrufen)
-        private void setClassResults(int subResultCount)
+        private void setClassResults(int curveCount)
         {
             listResultParameters[(int)ParameterID.b1].ClassRaw = activeProfile.GetParameter(ParameterID.b1).getClassRaw(listResultParameters[(int)ParameterID.b1].Value);
             listResultParameters[(int)ParameterID.b2].ClassRaw = activeProfile.GetParameter(ParameterID.b2).getClassRaw(listResultParameters[(int)ParameterID.b2].Value);
@@ -377,13 +383,13 @@ namespace melroDor
             listResultParameters[(int)ParameterID.Q].ClassRaw = activeProfile.GetParameter(ParameterID.Q).getClassRaw(listResultParameters[(int)ParameterID.Q].Value);
             listResultParameters[(int)ParameterID.P].ClassRaw = activeProfile.GetParameter(ParameterID.P).getClassRaw(listResultParameters[(int)ParameterID.P].Value);
             // The counter is scaled to a base of 20 before grading. For example, 3 hits over 10
-            // sub-results give 3 * 20 / 10 = 6. With one curve, a hit gives 20.
-            listResultParameters[(int)ParameterID.Percent10].ClassRaw = activeProfile.GetParameter(ParameterID.Percent10).getClassRaw(counterP10 * (20.0 / Convert.ToDouble(subResultCount)));
-            listResultParameters[(int)ParameterID.Percent15].ClassRaw = activeProfile.GetParameter(ParameterID.Percent15).getClassRaw(counterP15 * (20.0 / Convert.ToDouble(subResultCount)));
+            // curves give 3 * 20 / 10 = 6. With one curve, a hit gives 20.
+            listResultParameters[(int)ParameterID.Percent10].ClassRaw = activeProfile.GetParameter(ParameterID.Percent10).getClassRaw(counterP10 * (20.0 / Convert.ToDouble(curveCount)));
+            listResultParameters[(int)ParameterID.Percent15].ClassRaw = activeProfile.GetParameter(ParameterID.Percent15).getClassRaw(counterP15 * (20.0 / Convert.ToDouble(curveCount)));
             listResultParameters[(int)ParameterID.Diff2Ideal].ClassRaw = activeProfile.GetParameter(ParameterID.Diff2Ideal).getClassRaw(listResultParameters[(int)ParameterID.Diff2Ideal].Value);
             // shortstab_raw
             listResultParameters[(int)ParameterID.ShortStable].Value = Analysis.getCoefficient_ShortStability(counterP10, listResultParameters[(int)ParameterID.Percent10].ClassRounded,
-                                                                                                    counterP15, listResultParameters[(int)ParameterID.Percent15].ClassRounded, subResultCount);
+                                                                                                    counterP15, listResultParameters[(int)ParameterID.Percent15].ClassRounded, curveCount);
             // ShortStable gets its class last, from the value just computed.
             listResultParameters[(int)ParameterID.ShortStable].ClassRaw = activeProfile.GetParameter(ParameterID.ShortStable).getClassRaw(listResultParameters[(int)ParameterID.ShortStable].Value);
         }

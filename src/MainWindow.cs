@@ -528,47 +528,47 @@ namespace melroDor
             this.listCanvasRightY = new List<Canvas>();
 
             this.listCanvasLeftX.Add(Canvas_Left_X_0);
-            this.listCanvasLeftX.Add(Canvas_Left_X_1);
-            this.listCanvasLeftX.Add(Canvas_Left_X_2);
-            this.listCanvasLeftX.Add(Canvas_Left_X_3);
-            this.listCanvasLeftX.Add(Canvas_Left_X_4);
             this.listCanvasLeftX.Add(Canvas_Left_X_5);
+            this.listCanvasLeftX.Add(Canvas_Left_X_1);
             this.listCanvasLeftX.Add(Canvas_Left_X_6);
+            this.listCanvasLeftX.Add(Canvas_Left_X_2);
             this.listCanvasLeftX.Add(Canvas_Left_X_7);
+            this.listCanvasLeftX.Add(Canvas_Left_X_3);
             this.listCanvasLeftX.Add(Canvas_Left_X_8);
+            this.listCanvasLeftX.Add(Canvas_Left_X_4);
             this.listCanvasLeftX.Add(Canvas_Left_X_9);
 
             this.listCanvasLeftY.Add(Canvas_Left_Y_0);
-            this.listCanvasLeftY.Add(Canvas_Left_Y_1);
-            this.listCanvasLeftY.Add(Canvas_Left_Y_2);
-            this.listCanvasLeftY.Add(Canvas_Left_Y_3);
-            this.listCanvasLeftY.Add(Canvas_Left_Y_4);
             this.listCanvasLeftY.Add(Canvas_Left_Y_5);
+            this.listCanvasLeftY.Add(Canvas_Left_Y_1);
             this.listCanvasLeftY.Add(Canvas_Left_Y_6);
+            this.listCanvasLeftY.Add(Canvas_Left_Y_2);
             this.listCanvasLeftY.Add(Canvas_Left_Y_7);
+            this.listCanvasLeftY.Add(Canvas_Left_Y_3);
             this.listCanvasLeftY.Add(Canvas_Left_Y_8);
+            this.listCanvasLeftY.Add(Canvas_Left_Y_4);
             this.listCanvasLeftY.Add(Canvas_Left_Y_9);
 
             this.listCanvasRightX.Add(Canvas_Right_X_0);
-            this.listCanvasRightX.Add(Canvas_Right_X_1);
-            this.listCanvasRightX.Add(Canvas_Right_X_2);
-            this.listCanvasRightX.Add(Canvas_Right_X_3);
-            this.listCanvasRightX.Add(Canvas_Right_X_4);
             this.listCanvasRightX.Add(Canvas_Right_X_5);
+            this.listCanvasRightX.Add(Canvas_Right_X_1);
             this.listCanvasRightX.Add(Canvas_Right_X_6);
+            this.listCanvasRightX.Add(Canvas_Right_X_2);
             this.listCanvasRightX.Add(Canvas_Right_X_7);
+            this.listCanvasRightX.Add(Canvas_Right_X_3);
             this.listCanvasRightX.Add(Canvas_Right_X_8);
+            this.listCanvasRightX.Add(Canvas_Right_X_4);
             this.listCanvasRightX.Add(Canvas_Right_X_9);
 
             this.listCanvasRightY.Add(Canvas_Right_Y_0);
-            this.listCanvasRightY.Add(Canvas_Right_Y_1);
-            this.listCanvasRightY.Add(Canvas_Right_Y_2);
-            this.listCanvasRightY.Add(Canvas_Right_Y_3);
-            this.listCanvasRightY.Add(Canvas_Right_Y_4);
             this.listCanvasRightY.Add(Canvas_Right_Y_5);
+            this.listCanvasRightY.Add(Canvas_Right_Y_1);
             this.listCanvasRightY.Add(Canvas_Right_Y_6);
+            this.listCanvasRightY.Add(Canvas_Right_Y_2);
             this.listCanvasRightY.Add(Canvas_Right_Y_7);
+            this.listCanvasRightY.Add(Canvas_Right_Y_3);
             this.listCanvasRightY.Add(Canvas_Right_Y_8);
+            this.listCanvasRightY.Add(Canvas_Right_Y_4);
             this.listCanvasRightY.Add(Canvas_Right_Y_9);
 
             this.isEnabledExerciseCompare = false;
@@ -1096,8 +1096,8 @@ namespace melroDor
                     listValues = new List<double>();
                     chart = new CustomCurveChartCanvas(item);
 
-                    // Canvas index i shows sub-exercise i. Canvases 0 to 4 are laid out under
-                    // "right leg" and 5 to 9 under "left leg".
+                    // List index i is the canvas of sub-exercise i: the right leg's attempts
+                    // (even indexes) in the "right leg" row, the left leg's in the "left leg" row.
                     foreach (var subExerciseData in exerciseSelected.getSubExerciseDataPointsAccel(this.listCanvasLeftX.IndexOf(item)))
                         listValues.Add(subExerciseData.X);
 

@@ -506,8 +506,9 @@ namespace melroDor
                 {
                     selectedProfileIndex--;
                 }
-                // Update index to closest lower value
-                if (activeProfileIndex >= listProfiles.Count)
+                // The active profile stays active: it moves down when a profile before it is
+                // removed, else the index goes to the closest lower value
+                if (index < activeProfileIndex || activeProfileIndex >= listProfiles.Count)
                 {
                     activeProfileIndex--;
                 }

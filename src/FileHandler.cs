@@ -150,7 +150,7 @@ namespace melroDor
             }
             catch (Exception)
             {
-                if (!ExistFileLogin())
+                if (ExistFileLogin())
                 {
                     File.Delete(pathFileFirebird);
                 }

@@ -1615,7 +1615,7 @@ namespace melroDor
 
         private void MenuItem_Exit_Click(object sender, RoutedEventArgs e)
         {
-            exitProgram();
+            Close();
         }
 
         private void MenuItem_Settings_Parameter_Click(object sender, RoutedEventArgs e)

@@ -1633,12 +1633,14 @@ namespace melroDor
             LanguageID newSelectedLanguage =
                 this.languageMenuItems.First(item => item.Value.Equals((MenuItem)sender)).Key;
 
+            // The items are checkable, so WPF has already flipped the clicked one; it ends checked
+            // either way, also when the active language is clicked again.
+            ((MenuItem)sender).IsChecked = true;
+
             if (Localization.ActiveLanguage != newSelectedLanguage)
             {
-                // Unchecks the previous language item. The clicked item is checkable, so only the
-                // new one stays checked.
+                // Unchecks the previous language item.
                 this.languageMenuItems[Localization.ActiveLanguage].IsChecked = false;
-                ((MenuItem)sender).IsChecked = true;
                 Localization.ActiveLanguage =
                     this.languageMenuItems.First(item => item.Value.Equals((MenuItem)sender)).Key;
 

@@ -1516,9 +1516,15 @@ namespace melroDor
             winSettingsSymptoms = null;
 
             // The symptom box is reset and refilled because the edited list may have changed the
-            // symptoms and their indices.
-            resetComboboxSymptoms();
-            updateComboboxSymptom();
+            // symptoms and their indices. A selected symptom filters the patient boxes, so then the
+            // main window is reset as the symptom reset button does.
+            if (ComboBox_Symptoms.SelectedItem != null)
+                Button_ResetSymptoms_Click(null, null);
+            else
+            {
+                resetComboboxSymptoms();
+                updateComboboxSymptom();
+            }
         }
 
         void openWindowLoginPrompt()

@@ -119,6 +119,8 @@ namespace melroDor
             if (e.Key == Key.Return)
             {
                 addSymptom2ListBox();
+                // Handled, so the default OK button does not also close the dialog.
+                e.Handled = true;
             }
         }
 

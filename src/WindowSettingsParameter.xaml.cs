@@ -413,15 +413,7 @@ namespace melroDor
                         listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent15).Weight = Convert.ToDouble(TextBox_Weight_8_Percent15.Text);
                         listProfiles[selectedProfileIndex].GetParameter(ParameterID.Diff2Ideal).Weight = Convert.ToDouble(TextBox_Weight_9_Diff2Ideal.Text);
 
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b1).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_1_b1.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b2).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_2_b2.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b3).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_3_b3.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Q).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_4_Q.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.P).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_5_P.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.ShortStable).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_6_ShortStable.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent10).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_7_Percent10.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent15).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_8_Percent15.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Diff2Ideal).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_9_Diff2Ideal.Text);
+                        saveProfileBorders1_2();
 
                         listProfiles[selectedProfileIndex].GetParameter(ParameterID.b1).BorderValue2_3 = Convert.ToDouble(TextBox_Border23_1_b1.Text);
                         listProfiles[selectedProfileIndex].GetParameter(ParameterID.b2).BorderValue2_3 = Convert.ToDouble(TextBox_Border23_2_b2.Text);
@@ -435,21 +427,26 @@ namespace melroDor
 
                         // The 1-2 borders are written once more: each setter drops a value that crosses the
                         // other border as it stood, so a 1-2 border moved past the old 2-3 border is taken now.
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b1).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_1_b1.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b2).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_2_b2.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.b3).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_3_b3.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Q).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_4_Q.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.P).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_5_P.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.ShortStable).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_6_ShortStable.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent10).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_7_Percent10.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent15).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_8_Percent15.Text);
-                        listProfiles[selectedProfileIndex].GetParameter(ParameterID.Diff2Ideal).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_9_Diff2Ideal.Text);
+                        saveProfileBorders1_2();
                     }
                 }
             }
             catch
             {
             }
+        }
+
+        private void saveProfileBorders1_2()
+        {
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.b1).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_1_b1.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.b2).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_2_b2.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.b3).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_3_b3.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.Q).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_4_Q.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.P).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_5_P.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.ShortStable).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_6_ShortStable.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent10).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_7_Percent10.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.Percent15).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_8_Percent15.Text);
+            listProfiles[selectedProfileIndex].GetParameter(ParameterID.Diff2Ideal).BorderValue1_2 = Convert.ToDouble(TextBox_Border12_9_Diff2Ideal.Text);
         }
 
         private void setProfileActive()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
 using Microsoft.Win32;
@@ -176,6 +177,7 @@ namespace melroDor
                 using (Stream fs = File.Open(pathFileProfiles, FileMode.Open))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new SettingsFileBinder();
 
                     profiles.Add(ParameterProfile.GetDefault_9Parameters());
                     profiles.Add(ParameterProfile.GetDefault_7Parameters());
@@ -217,6 +219,7 @@ namespace melroDor
                 using (Stream fs = File.Open(pathFileSymptoms, FileMode.Open))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new SettingsFileBinder();
                     symptoms = (List<string>)bf.Deserialize(fs);
                 }
             }
@@ -239,6 +242,7 @@ namespace melroDor
                 using (Stream fs = new FileStream(pathFileSettings, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new SettingsFileBinder();
                     settings = (ProgramSettings)bf.Deserialize(fs);
                 }
             }
@@ -263,6 +267,7 @@ namespace melroDor
                 using (Stream fs = new FileStream(pathFileFirebird, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new SettingsFileBinder();
                     deserializedEncryptedTupleValue = (Tuple<string, string>)bf.Deserialize(fs);
                     decryptedTuple = new Tuple<string, string>(deserializedEncryptedTupleValue.Item1, Crypto.Decrypt256(deserializedEncryptedTupleValue.Item2));
                 }
@@ -535,5 +540,25 @@ namespace melroDor
             return false; // Version out of date?
         }
         #endregion
+
+        /// <summary>
+        /// Lets the BinaryFormatter build only the types that the files in <see cref="pathDirSettings"/>
+        /// hold, so a file replaced by another user of the shared folder cannot make it create any other type.
+        /// </summary>
+        private class SettingsFileBinder : SerializationBinder
+        {
+            private static readonly Type[] fileTypes = { typeof(List<ParameterProfile>), typeof(ParameterProfile[]), typeof(ParameterProfile),
+                typeof(List<Parameter>), typeof(Parameter[]), typeof(Parameter), typeof(List<string>), typeof(ProgramSettings), typeof(LanguageID), typeof(Tuple<string, string>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (Array.IndexOf(fileTypes, type) < 0)
+                {
+                    throw new SerializationException(typeName);
+                }
+                return type;
+            }
+        }
     }
 }

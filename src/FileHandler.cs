@@ -405,9 +405,8 @@ namespace melroDor
             {
                 if (File.Exists(LocalHostExecutablepathFile))
                 {
-                    if (FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMajorPart >= minVersionMajor &&
-                    FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMinorPart >= minVersionMinor &&
-                    FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileBuildPart >= minVersionBuild)
+                    if (new Version(FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMinorPart,
+                        FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
                     {
                         return (ErrorCodesTypes.None);
                     }
@@ -418,9 +417,8 @@ namespace melroDor
                 }
                 else if (File.Exists(ownExecutablepathFile))
                 {
-                    if (FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMajorPart >= minVersionMajor &&
-                        FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMinorPart >= minVersionMinor &&
-                        FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileBuildPart >= minVersionBuild)
+                    if (new Version(FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMinorPart,
+                        FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
                     {
                         return (ErrorCodesTypes.None);
                     }
@@ -528,9 +526,8 @@ namespace melroDor
                         string xVersionMinor = (item.Substring(indexOfFirstDot + 1, indexOfLastDot - indexOfFirstDot - 1));
                         string xVersionBuild = (item.Substring(indexOfLastDot + 1, item.Length - indexOfLastDot - 1));
 
-                        if (Convert.ToInt32(xVersionMajor) >= minVersionMajor &&
-                            Convert.ToInt32(xVersionMinor) >= minVersionMinor &&
-                            Convert.ToInt32(xVersionBuild) >= minVersionBuild)
+                        if (new Version(Convert.ToInt32(xVersionMajor), Convert.ToInt32(xVersionMinor), Convert.ToInt32(xVersionBuild)) >=
+                            new Version(minVersionMajor, minVersionMinor, minVersionBuild))
                         {
                             return true; // Version okay
                         }

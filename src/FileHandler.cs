@@ -288,7 +288,8 @@ namespace melroDor
             Dictionary<LanguageID, int> dicLanguageIndexFileT = new Dictionary<LanguageID, int>();
             try
             {
-                using (StreamReader reader = new StreamReader(pathFileLocalization, new StreamReader(pathFileLocalization, detectEncodingFromByteOrderMarks: true).CurrentEncoding))
+                using (StreamReader encodingReader = new StreamReader(pathFileLocalization, detectEncodingFromByteOrderMarks: true))
+                using (StreamReader reader = new StreamReader(pathFileLocalization, encodingReader.CurrentEncoding))
                 {
                     while (!reader.EndOfStream)
                     {

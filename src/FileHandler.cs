@@ -484,6 +484,7 @@ namespace melroDor
                 return false;
             }
             string[] strings = key.GetSubKeyNames();
+            key.Close();
 
             string microSwingRegistryContentText = "microswing"; // check in registry folder
 
@@ -510,6 +511,7 @@ namespace melroDor
                 return false;
             }
             subKeyNames = key.GetSubKeyNames();
+            key.Close();
 
             foreach (var item1 in subKeyNames)
             {

@@ -29,10 +29,9 @@ namespace melroDor
             // safety check
             if (byteArray.Length % MicroswingFrame.byteSize != 0)
             {
-                // Returns null instead of throwing when the length is not a whole number of
-                // frames; callers then see a null DataFrames, and getRawDataPoints would fail when
-                // it iterates it.
-                return null;
+                // A length that is not a whole number of frames (a truncated recording) gives no
+                // frames, so the attempt has no data points.
+                return framesList;
             }
             // convert chunks of MicroswingFrame.byteSize bytes to frames and add items to list
             for (int i = 0; i < (byteArray.Length / MicroswingFrame.byteSize); i++)

@@ -14,8 +14,8 @@ public class ExerciseTests
             .Concat(ExerciseBytes.Frame(2, 1, new[] { 0.3, 0.3, 0.3 }))
             .Concat(ExerciseBytes.Frame(3, 1, new[] { 1.5, -1.0, -0.25 })).ToArray();
         Exercise exercise = new Exercise(
-            ExerciseBytes.Blob(new List<byte[]> { header, header }, false),
-            ExerciseBytes.Blob(new List<byte[]> { frames, ExerciseBytes.Frame(3, 1, new[] { 0.0, 0.0, 0.0 }) }, true));
+            ExerciseBytes.Blob(new List<byte[]> { header, header, header }, false),
+            ExerciseBytes.Blob(new List<byte[]> { frames, ExerciseBytes.Frame(3, 1, new[] { 0.0, 0.0, 0.0 }), frames.Take(40).ToArray() }, true));
 
         List<XYZ_Accelleration> points = exercise.getSubExerciseDataPointsAccel(0);
 
@@ -24,5 +24,7 @@ public class ExerciseTests
         Assert.Equal(new[] { -0.25, 0.125, -1.5 }, points.Select(p => p.Y));
         Assert.Equal(new[] { 1.0, 0.5, -0.25 }, points.Select(p => p.Z));
         Assert.Single(exercise.getSubExerciseDataPointsAccel(1));
+        // A truncated recording: its frames are not read.
+        Assert.Empty(exercise.getSubExerciseDataPointsAccel(2));
     }
 }

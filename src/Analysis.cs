@@ -625,9 +625,15 @@ namespace melroDor
         {
             try
             {
-                // Q = 2*pi*omega0 / (2*b1). If b1 is the negative default value, Q becomes a
-                // meaningless negative number. A b1 of zero gives infinity, not an exception.
-                return (2 * Math.PI * getCoefficient_omega0(peakPoints)) / (2 * getCoefficient_b1(peakPoints));
+                // Q = 2*pi*omega0 / (2*b1). If b1 or omega0 could not be computed, Q is the default
+                // value too. A b1 of zero gives infinity, not an exception.
+                double omega0 = getCoefficient_omega0(peakPoints);
+                double b1 = getCoefficient_b1(peakPoints);
+                if (omega0 == defaultValue || b1 == defaultValue)
+                {
+                    return defaultValue;
+                }
+                return (2 * Math.PI * omega0) / (2 * b1);
             }
             catch
             {
@@ -765,8 +771,8 @@ namespace melroDor
 
             Point maxPeak = getGlobalMaxPoint(maximaPoints);
 
-            // Throws if no maximum follows the global one, because the getter indexes -1.
-            if (!(getSmallestMaxAfterXPoint(maximaPoints, maxPeak.X).X > maxPeak.X))
+            // No maximum follows the global one: no damped motion to draw.
+            if (getSmallestMaxAfterXIndex(maximaPoints, maxPeak.X) < 0)
             {
                 return curveDampedMotion;
             }

@@ -128,6 +128,16 @@ public class AnalysisTests
     }
 
     [Fact]
+    public void CurveWhoseMaximaGrowToItsEndHasNoQAndNoDampedMotion()
+    {
+        // 2.5 s of a growing 2 Hz oscillation: its global maximum is its last maximum.
+        List<Point> peaks = Analysis.getPeakPoints(Enumerable.Range(1, 125).Select(k => new Point(20 * k, 0.001 * k * Math.Sin(2 * Math.PI * (20 * k - 10) / 500))).ToList());
+
+        Assert.Equal(Analysis.defaultValue, Analysis.getCoefficient_Q(peaks));
+        Assert.Empty(Analysis.getCurveDampedMotion(peaks));
+    }
+
+    [Fact]
     public async Task PeaksOfAFlatCurveAndOfARunEndingInItsPeak()
     {
         List<Point> flat = new List<Point> { new Point(20, 0.1), new Point(40, 0.1), new Point(60, 0.1) };

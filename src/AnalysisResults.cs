@@ -314,7 +314,7 @@ namespace melroDor
                 // set class
                 setClassResults(1);    // 1 subversuch
             }
-            catch { init(); }
+            catch { init(); activeProfile = profile; }
         }
 
         // ###########################################################

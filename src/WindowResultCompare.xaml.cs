@@ -1039,9 +1039,11 @@ namespace melroDor
 
             updateSubExercises(Side.Left);
             updateAxisSelection(Side.Left);
-            // Also runs when no exercise is selected, so updateResultsL then queries the database
-            // with NO_SELECTION as the ID.
-            updateResults(Side.Left);
+            // Without an exercise this side shows no results.
+            if (selectedExerciseIDL != NO_SELECTION)
+            {
+                updateResults(Side.Left);
+            }
         }
 
         //set data from the outside
@@ -1099,7 +1101,10 @@ namespace melroDor
 
             updateSubExercises(Side.Right);
             updateAxisSelection(Side.Right);
-            updateResults(Side.Right);
+            if (selectedExerciseIDR != NO_SELECTION)
+            {
+                updateResults(Side.Right);
+            }
         }
 
 

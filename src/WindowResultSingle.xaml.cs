@@ -684,10 +684,13 @@ namespace melroDor
             updateSubExercises();
             updateAxisSelection();
             // Only the second setData overload leaves updateResults to the later combo selection;
-            // here the results are computed directly because busyRenderingContent is still true
-            // until ContentRendered, so the SelectionChanged handlers fired by updateExercises and
-            // updateSubExercises do not recompute.
-            updateResults();
+            // here the results of a given exercise are computed directly because
+            // busyRenderingContent is still true until ContentRendered, so the SelectionChanged
+            // handlers fired by updateExercises and updateSubExercises do not recompute.
+            if (this.selectedExerciseID != NO_SELECTION)
+            {
+                updateResults();
+            }
             updateBallonTipsWithWeight();
         }
 

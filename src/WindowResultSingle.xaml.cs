@@ -721,6 +721,7 @@ namespace melroDor
             // stay disabled until the user picks one.
             this.ComboBox_SubExercises.IsEnabled = false;
 
+            resetExercise();
             updateExercises();
             updateBallonTipsWithWeight();
         }

@@ -1191,6 +1191,7 @@ namespace melroDor
                     resetResults(Side.Left);
 
                     ComboBox_SubExercises_L.IsEnabled = true;
+                    setEnableAxisRadioGroup(Side.Left, true);
 
                     resetCanvas(Side.Left);
                     updateSubExercises(Side.Left);
@@ -1209,6 +1210,7 @@ namespace melroDor
             {
                 MessageBox.Show(Localization.getText(TextID.error_exercise_load_undefined) + "\n\n" + Localization.getText(TextID.error_description) + ": " + ex.Message, Localization.getText(TextID.messagebox_error), MessageBoxButton.OK, MessageBoxImage.Error);
                 selectedExerciseIDL = NO_SELECTION;
+                setEnableAxisRadioGroup(Side.Left, false);
             }
         }
 
@@ -1222,6 +1224,7 @@ namespace melroDor
                     resetResults(Side.Right);
 
                     ComboBox_SubExercises_R.IsEnabled = true;
+                    setEnableAxisRadioGroup(Side.Right, true);
 
                     resetCanvas(Side.Right);
                     updateSubExercises(Side.Right);
@@ -1237,6 +1240,7 @@ namespace melroDor
             {
                 MessageBox.Show(Localization.getText(TextID.error_exercise_load_undefined) + "\n\n" + Localization.getText(TextID.error_description) + ": " + ex.Message, Localization.getText(TextID.messagebox_error), MessageBoxButton.OK, MessageBoxImage.Error);
                 selectedExerciseIDR = NO_SELECTION;
+                setEnableAxisRadioGroup(Side.Right, false);
             }
 
         }

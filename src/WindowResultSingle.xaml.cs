@@ -790,6 +790,7 @@ namespace melroDor
                     // Attempt and axis become usable only once an exercise has been chosen; initUI
                     // disables them.
                     this.ComboBox_SubExercises.IsEnabled = true;
+                    setEnableAxisRadioGroup(true);
                     this.resetCanvas();
                     // Reapplies the stored attempt and axis so they carry over when the user
                     // switches exercise.
@@ -807,9 +808,10 @@ namespace melroDor
             catch (Exception exp)
             {
                 MessageBox.Show(Localization.getText(TextID.error_exercise_load_undefined) + "\n\n" + Localization.getText(TextID.error_description) + ": " + exp.Message, Localization.getText(TextID.messagebox_error), MessageBoxButton.OK, MessageBoxImage.Error);
-                // On failure the window falls back to no selection, so a later axis click still
-                // calls updateResults with NO_SELECTION.
+                // On failure the window falls back to no selection, and the axis buttons are
+                // disabled as they are without an exercise.
                 this.selectedExerciseID = NO_SELECTION;
+                setEnableAxisRadioGroup(false);
             }
         }
 

@@ -1162,8 +1162,13 @@ namespace melroDor
                     break;
             }
 
-            // Printing expects both sides to have an exercise and an attempt selected and the
-            // owner to be a MainWindow; the SelectedItem casts and the Owner cast assume this.
+            // Printing expects the owner to be a MainWindow, and prints only with an exercise and
+            // an attempt selected on both sides.
+            if (ComboBox_Exercise_L.SelectedItem == null || ComboBox_SubExercises_L.SelectedItem == null ||
+                ComboBox_Exercise_R.SelectedItem == null || ComboBox_SubExercises_R.SelectedItem == null)
+            {
+                return;
+            }
             Printing.printPage(
                 Printing.getResultPage(resultDataL, resultDataR,
                     ((MainWindow)Owner).ActivePatient,

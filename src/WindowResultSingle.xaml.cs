@@ -761,10 +761,10 @@ namespace melroDor
                     break;
             }
 
-            if (this.resultData != null)
+            if (this.resultData != null && this.ComboBox_Exercises.SelectedItem != null && this.ComboBox_SubExercises.SelectedItem != null)
             {
-                // Printing requires an Owner of type MainWindow and a selected item in both combo
-                // boxes; otherwise the casts yield null and the call throws.
+                // Printing requires an Owner of type MainWindow, and prints only with an exercise
+                // and an attempt selected.
                 Printing.printPage(
                         Printing.getResultPage(
                             this.resultData,

@@ -1433,7 +1433,7 @@ namespace melroDor
                 return;
             }
             if (selectedExerciseIDRight == NO_SELECTION ||
-                !dictSelectableExercisesInfo.ContainsKey(selectedExerciseIDLeft))
+                !dictSelectableExercisesInfo.ContainsKey(selectedExerciseIDRight))
             {
                 MessageBox.Show(Localization.getText(TextID.error_exercise_right_not_found),
                     Localization.getText(TextID.messagebox_error),

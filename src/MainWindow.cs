@@ -690,10 +690,11 @@ namespace melroDor
 
         void setActiveLanguage()
         {
-            // Language precedence: registry value, then saved setting, then system language, then
-            // default language, then the first supported language. Only when none of these is
-            // usable does the language stay Unknown and the file get flagged as invalid.
-            if (RegistryHelper.getMicroswing6Language() != LanguageID.Unknown)
+            // Language precedence: registry value when supported, then saved setting, then system
+            // language, then default language, then the first supported language. Only when none of
+            // these is usable does the language stay Unknown and the file get flagged as invalid.
+            if (RegistryHelper.getMicroswing6Language() != LanguageID.Unknown &&
+                Localization.isLanguageSupported(RegistryHelper.getMicroswing6Language()))
             {
                 Localization.ActiveLanguage = RegistryHelper.getMicroswing6Language();
             }

@@ -165,12 +165,12 @@ namespace melroDor
             if (ErrorCodes.Contains(ErrorCodesTypes.File_Settings_ReadFailed))
             {
                 string warningText = "";
-                if (FileHandler.ExistsFileLocalization())
+                if (FileHandler.ExistsFileLocalization() && Localization.getSupportedLanguageKeys() != null)
                 {
                     foreach (LanguageID item in Localization.getSupportedLanguageKeys())
                     {
-                        // When the localization file exists, the warning is repeated in every
-                        // supported language, because the active language may not be known yet.
+                        // When the localization file gave languages, the warning is repeated in
+                        // every supported language, because the active language may not be known yet.
                         warningText +=
                             Localization.getText(item, TextID.warning_program_settings_loading) + "\n" +
                             Localization.getText(item, TextID.warning_reset_factory_default) + "\n\n";

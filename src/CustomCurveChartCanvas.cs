@@ -723,11 +723,11 @@ namespace melroDor
 
         public void drawDashedLinePercentageOfMaxMirrored(Point maxPoint, double valuePercentage)
         {
-            // convertValue2PixelY already returns pixels, and the value is multiplied again here
-            // by the plot height and the percentage.
-            Point left = new Point(pxGraphLeft, pxGraphTop + pxGraphHeight / 2 - convertValue2PixelY(maxPoint.Y) * pxGraphHeight * valuePercentage);
+            // convertValue2PixelY returns the pixel offset of the maximum, scaled here by the
+            // percentage.
+            Point left = new Point(pxGraphLeft, pxGraphTop + pxGraphHeight / 2 - convertValue2PixelY(maxPoint.Y) * valuePercentage);
             Point right = new Point(pxGraphRight, left.Y);
-            Point left2 = new Point(pxGraphLeft, pxGraphTop + pxGraphHeight / 2 + convertValue2PixelY(maxPoint.Y) * pxGraphHeight * valuePercentage);
+            Point left2 = new Point(pxGraphLeft, pxGraphTop + pxGraphHeight / 2 + convertValue2PixelY(maxPoint.Y) * valuePercentage);
             Point right2 = new Point(pxGraphRight, left2.Y);
 
             drawDashedLine(left, right, Brushes.Red, 1, new DoubleCollection()

@@ -30,9 +30,9 @@ namespace melroDor
             Textblock_ExerciseInfo_Right.Text = "#2 " + exerciseDescriptionRight;
 
             TextBlock_Patient_Number.Text = patientData.PatientNumber;
-            // Birth years up to 1900 are treated as unset and shown as "-". Date.ToString() uses
-            // the current culture and still includes a midnight time part.
-            TextBlock_Patient_Birthdate.Text = (patientData.Birthdate.Year        > 1900) ? patientData.Birthdate.Date.ToString() : "-";
+            // Birth years up to 1900 are treated as unset and shown as "-". The date is shown in
+            // the current culture's short form, without a time.
+            TextBlock_Patient_Birthdate.Text = (patientData.Birthdate.Year        > 1900) ? patientData.Birthdate.ToShortDateString() : "-";
             // Zero or negative sizes and weights are shown as "-" rather than as measurements.
             TextBlock_Patient_BodySize.Text = (patientData.BodySize   > 0 ) ? patientData.BodySize.ToString() + "cm"        : "-";
             TextBlock_Patient_BodyWeight.Text = (patientData.BodyWeight > 0 ) ? patientData.BodyWeight.ToString() + "kg"      : "-";
@@ -49,19 +49,19 @@ namespace melroDor
             DataTable.ItemsSource = Printing.convertResults2DataRows(resultsDataLeft, resultsDataRight);
 
             // The page Title carries the confirmation prompt text, built with the active language.
-            // Each description is expected to look like "exercise - attempt". The part before " -
-            // " becomes the exercise and the part after it becomes the attempt. Example: "Test -
-            // 2" gives "Test" and "2". A description with no "-" or with "-" as its first
-            // character makes Substring throw ArgumentOutOfRangeException.
+            // Each description is expected to look like "exercise - attempt". The part before the
+            // first " - " becomes the exercise and the part after it becomes the attempt. Example:
+            // "2026-03-04 - 2" gives "2026-03-04" and "2". A description with no " - " makes
+            // Substring throw ArgumentOutOfRangeException.
             Title = Localization.getText(TextID.print_confirm_question)
                 + "\n" + "" 
                 + "\n" + Localization.getText(TextID.patient) + ":   " + patientData.NameLast + ", " + patientData.NameFirst
                 + "\n" 
-                + "\n" + Localization.getText(TextID.exercise) + " #1:   " + exerciseDescriptionLeft.Substring(0, exerciseDescriptionLeft.IndexOf("-") - 1)
-                + "\n" + Localization.getText(TextID.attempts_single) + " #1:   " + exerciseDescriptionLeft.Substring(exerciseDescriptionLeft.IndexOf("-") + 2)
+                + "\n" + Localization.getText(TextID.exercise) + " #1:   " + exerciseDescriptionLeft.Substring(0, exerciseDescriptionLeft.IndexOf(" - "))
+                + "\n" + Localization.getText(TextID.attempts_single) + " #1:   " + exerciseDescriptionLeft.Substring(exerciseDescriptionLeft.IndexOf(" - ") + 3)
                 + "\n" 
-                + "\n" + Localization.getText(TextID.exercise) + " #2:   " + exerciseDescriptionRight.Substring(0, exerciseDescriptionRight.IndexOf("-") - 1)
-                + "\n" + Localization.getText(TextID.attempts_single) + " #2:   " + exerciseDescriptionRight.Substring(exerciseDescriptionRight.IndexOf("-") + 2);
+                + "\n" + Localization.getText(TextID.exercise) + " #2:   " + exerciseDescriptionRight.Substring(0, exerciseDescriptionRight.IndexOf(" - "))
+                + "\n" + Localization.getText(TextID.attempts_single) + " #2:   " + exerciseDescriptionRight.Substring(exerciseDescriptionRight.IndexOf(" - ") + 3);
         }
 
 

@@ -39,7 +39,7 @@ namespace melroDor
             
             if (patientData.Birthdate.Year > 1900)
             {
-                TextBlock_Patient_Birthdate.Text = patientData.Birthdate.Date.ToString();
+                TextBlock_Patient_Birthdate.Text = patientData.Birthdate.ToShortDateString();
             }
             else
             {
@@ -78,8 +78,8 @@ namespace melroDor
             /// STEP 5: Set document (printout) title
             this.Title = Localization.getText(TextID.print_confirm_question) + "\n\n"
                 + Localization.getText(TextID.patient) + ":   " + patientData.NameLast + ", " + patientData.NameFirst + "\n"
-                + Localization.getText(TextID.exercise) + ":   " + exerciseDescription.Substring(0, exerciseDescription.IndexOf("-") - 1) + "\n"
-                + Localization.getText(TextID.attempts_single) + ":   " + exerciseDescription.Substring(exerciseDescription.IndexOf("-") + 2);
+                + Localization.getText(TextID.exercise) + ":   " + exerciseDescription.Substring(0, exerciseDescription.IndexOf(" - ")) + "\n"
+                + Localization.getText(TextID.attempts_single) + ":   " + exerciseDescription.Substring(exerciseDescription.IndexOf(" - ") + 3);
             
         } /// END OF PUBLIC Page_Printout_ResultSingle CONSTRUCTORS
 

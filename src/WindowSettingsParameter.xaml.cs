@@ -510,8 +510,9 @@ namespace melroDor
                 // Remove selected profile index
                 listProfiles.RemoveAt(index);
 
-                // Update index to closest lower value
-                if (selectedProfileIndex >= listProfiles.Count)
+                // The loaded profile stays loaded: it moves down when a profile before it is
+                // removed, else the index goes to the closest lower value
+                if (index < selectedProfileIndex || selectedProfileIndex >= listProfiles.Count)
                 {
                     selectedProfileIndex--;
                 }

@@ -451,9 +451,11 @@ namespace melroDor
 
         private void setProfileActive()
         {
-            // No range check is done here. A list box with no selection gives -1, so no row gets
-            // the checkmark.
-            activeProfileIndex = selectedProfileIndex;
+            // A list box with no selection gives -1: the active profile then stays as it is.
+            if (selectedProfileIndex >= 0)
+            {
+                activeProfileIndex = selectedProfileIndex;
+            }
 
             updateProfileListBox();
         }

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 namespace melroDor {
     /// <summary>
-    /// Interaction logic for WindowNewParameterPrompt.xaml
+    /// Interaction logic for WindowParameterNamePrompt.xaml
     /// </summary>
     public partial class WindowParameterNamePrompt : Window {
 

@@ -52,7 +52,7 @@ namespace melroDor
         /// <summary>
         /// Char der für das Trennen von Inhalten in der Localization Datei genutzt wird.
         /// </summary>
-        private static char cssDivChar = ';';
+        private static char csvDivChar = ';';
 
         /// <summary>
         /// Cellname der Identifikatorzeile.
@@ -66,7 +66,7 @@ namespace melroDor
         /// werden ignoriert, da IMMER auf die werkseinstellungen zurückgegriffen wird.</param>
         public static void WriteProfiles(List<ParameterProfile> listProfiles)
         {
-            List<ParameterProfile> listProfilesToSikprifries = listProfiles.GetRange(2, listProfiles.Count - 2);
+            List<ParameterProfile> listProfilesToSerialize = listProfiles.GetRange(2, listProfiles.Count - 2);
 
             try
             {
@@ -74,9 +74,9 @@ namespace melroDor
                 {
                     BinaryFormatter bf = new BinaryFormatter();
 
-                    if (listProfilesToSikprifries.Count > 0)
+                    if (listProfilesToSerialize.Count > 0)
                     {
-                        bf.Serialize(fs, listProfilesToSikprifries);
+                        bf.Serialize(fs, listProfilesToSerialize);
                     }
                     else
                     {
@@ -285,7 +285,7 @@ namespace melroDor
         public static void ReadLocalizations()
         {
             List<String[]> fileText = new List<String[]>();
-            Dictionary<LanguageID, int> dicLanguageIndexFileT = new Dictionary<LanguageID, int>();
+            Dictionary<LanguageID, int> dicLanguageIndex = new Dictionary<LanguageID, int>();
             try
             {
                 using (StreamReader encodingReader = new StreamReader(pathFileLocalization, detectEncodingFromByteOrderMarks: true))
@@ -293,7 +293,7 @@ namespace melroDor
                 {
                     while (!reader.EndOfStream)
                     {
-                        fileText.Add(reader.ReadLine().Trim().Split(cssDivChar));
+                        fileText.Add(reader.ReadLine().Trim().Split(csvDivChar));
                     }
                 }
             }
@@ -326,7 +326,7 @@ namespace melroDor
                 {
                     if (Enum.TryParse(languageString, true, out LanguageID resultID))
                     {
-                        dicLanguageIndexFileT.Add(resultID, Array.FindIndex(header, item => item.Equals(languageString)));
+                        dicLanguageIndex.Add(resultID, Array.FindIndex(header, item => item.Equals(languageString)));
                     }
                     else
                     {
@@ -338,7 +338,7 @@ namespace melroDor
                 }
             }
 
-            if (dicLanguageIndexFileT.Count < 1)
+            if (dicLanguageIndex.Count < 1)
             {
                 return;
             }
@@ -349,7 +349,7 @@ namespace melroDor
                 {
                     if (Enum.TryParse(languageFileRow[0], true, out TextID textID))
                     {
-                        foreach (KeyValuePair<LanguageID, int> item in dicLanguageIndexFileT)
+                        foreach (KeyValuePair<LanguageID, int> item in dicLanguageIndex)
                         {
                             Localization.addText(item.Key, textID, languageFileRow[item.Value]);
                         }
@@ -382,9 +382,9 @@ namespace melroDor
         /// <summary>
         /// Prüft ob <see cref="pathFileLocalization"/> lesbar ist.
         /// </summary>
-        public static bool IsLocalizationFileReadible()
+        public static bool IsLocalizationFileReadable()
         {
-            return (isFileReadable(new FileInfo(pathFileLocalization)));
+            return isFileReadable(new FileInfo(pathFileLocalization));
         }
         #region MicroSwing-Checking
         /// <summary>
@@ -399,15 +399,15 @@ namespace melroDor
             string microSwingExecutable = "MicroSwing6.exe";
             string localHostExecutablePath = Path.GetDirectoryName(Application.ResourceAssembly.Location);
             string ownExecutablePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            string LocalHostExecutablepathFile = localHostExecutablePath + "\\" + microSwingExecutable;
-            string ownExecutablepathFile = ownExecutablePath + "\\" + microSwingExecutable;
+            string localHostExecutablePathFile = localHostExecutablePath + "\\" + microSwingExecutable;
+            string ownExecutablePathFile = ownExecutablePath + "\\" + microSwingExecutable;
 
-            if (File.Exists(LocalHostExecutablepathFile) || File.Exists(ownExecutablepathFile))
+            if (File.Exists(localHostExecutablePathFile) || File.Exists(ownExecutablePathFile))
             {
-                if (File.Exists(LocalHostExecutablepathFile))
+                if (File.Exists(localHostExecutablePathFile))
                 {
-                    if (new Version(FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileMinorPart,
-                        FileVersionInfo.GetVersionInfo(LocalHostExecutablepathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
+                    if (new Version(FileVersionInfo.GetVersionInfo(localHostExecutablePathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(localHostExecutablePathFile).FileMinorPart,
+                        FileVersionInfo.GetVersionInfo(localHostExecutablePathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
                     {
                         return (ErrorCodesTypes.None);
                     }
@@ -416,10 +416,10 @@ namespace melroDor
                         return (ErrorCodesTypes.MicroSwing6_LocalExeDeprecated);
                     }
                 }
-                else if (File.Exists(ownExecutablepathFile))
+                else if (File.Exists(ownExecutablePathFile))
                 {
-                    if (new Version(FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileMinorPart,
-                        FileVersionInfo.GetVersionInfo(ownExecutablepathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
+                    if (new Version(FileVersionInfo.GetVersionInfo(ownExecutablePathFile).FileMajorPart, FileVersionInfo.GetVersionInfo(ownExecutablePathFile).FileMinorPart,
+                        FileVersionInfo.GetVersionInfo(ownExecutablePathFile).FileBuildPart) >= new Version(minVersionMajor, minVersionMinor, minVersionBuild))
                     {
                         return (ErrorCodesTypes.None);
                     }
@@ -483,16 +483,16 @@ namespace melroDor
             {
                 return false;
             }
-            string[] strings = key.GetSubKeyNames();
+            string[] subKeyNames = key.GetSubKeyNames();
             key.Close();
 
             string microSwingRegistryContentText = "microswing"; // check in registry folder
 
-            foreach (var item in strings)
+            foreach (var item in subKeyNames)
             {
                 if (item != null)
                 {
-                    if (item.ToString().ToLower().Contains(microSwingRegistryContentText.ToLower()))// bedeutet Microswing6 ist installiert
+                    if (item.ToLower().Contains(microSwingRegistryContentText.ToLower()))// bedeutet Microswing6 ist installiert
                     {
                         return true;
                     }
@@ -513,21 +513,19 @@ namespace melroDor
             subKeyNames = key.GetSubKeyNames();
             key.Close();
 
-            foreach (var item1 in subKeyNames)
+            foreach (var item in subKeyNames)
             {
-                if (item1 != null)
+                if (item != null)
                 {
-                    string item = item1.ToString();
-
                     if (item.Contains("."))
                     {
-                        int indexOfFirstDot = (item.IndexOf('.'));
-                        int indexOfLastDot = (item.LastIndexOf('.'));
+                        int indexOfFirstDot = item.IndexOf('.');
+                        int indexOfLastDot = item.LastIndexOf('.');
 
                         // z.B für 5.6.16: 5 6 16
-                        string xVersionMajor = (item.Substring(0, indexOfFirstDot));
-                        string xVersionMinor = (item.Substring(indexOfFirstDot + 1, indexOfLastDot - indexOfFirstDot - 1));
-                        string xVersionBuild = (item.Substring(indexOfLastDot + 1, item.Length - indexOfLastDot - 1));
+                        string xVersionMajor = item.Substring(0, indexOfFirstDot);
+                        string xVersionMinor = item.Substring(indexOfFirstDot + 1, indexOfLastDot - indexOfFirstDot - 1);
+                        string xVersionBuild = item.Substring(indexOfLastDot + 1, item.Length - indexOfLastDot - 1);
 
                         if (new Version(Convert.ToInt32(xVersionMajor), Convert.ToInt32(xVersionMinor), Convert.ToInt32(xVersionBuild)) >=
                             new Version(minVersionMajor, minVersionMinor, minVersionBuild))

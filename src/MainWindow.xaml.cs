@@ -503,7 +503,7 @@ namespace melroDor
 
             if (FileHandler.ExistsFileLocalization())
             {
-                if (FileHandler.IsLocalizationFileReadible())
+                if (FileHandler.IsLocalizationFileReadable())
                 {
                     FileHandler.ReadLocalizations();
                 }
@@ -698,7 +698,7 @@ namespace melroDor
             {
                 Localization.ActiveLanguage = RegistryHelper.getMicroswing6Language();
             }
-            else if (FileHandler.ExistsFileLocalization() && FileHandler.IsLocalizationFileReadible())
+            else if (FileHandler.ExistsFileLocalization() && FileHandler.IsLocalizationFileReadable())
             {
                 if (programSettings.ActiveLanguage != LanguageID.Unknown &&
                     Localization.isLanguageSupported(programSettings.ActiveLanguage))

@@ -274,17 +274,17 @@ namespace melroDor
         public static List<Point> getInvalidPeaks(List<Point> peaks)
         {
             List<Point> suspiciousPeaks = new List<Point>();
-            List<Point> upperMaximas = peaks.Where(item => item.Y > 0).OrderBy(item => item.X).ToList();
-            List<Point> upperMinimas = peaks.Where(item => item.Y < 0).OrderBy(item => item.X).ToList();
+            List<Point> maxima = peaks.Where(item => item.Y > 0).OrderBy(item => item.X).ToList();
+            List<Point> minima = peaks.Where(item => item.Y < 0).OrderBy(item => item.X).ToList();
             List<double> upperIntervals = new List<double>();
             List<double> lowerIntervals = new List<double>();
-            for(int i=0;i<upperMaximas.Count-1;i++)
+            for(int i=0;i<maxima.Count-1;i++)
             {
-                upperIntervals.Add(upperMaximas[i + 1].X - upperMaximas[i].X);
+                upperIntervals.Add(maxima[i + 1].X - maxima[i].X);
             }
-            for (int i = 0; i < upperMinimas.Count - 1; i++)
+            for (int i = 0; i < minima.Count - 1; i++)
             {
-                lowerIntervals.Add(upperMinimas[i + 1].X - upperMinimas[i].X);
+                lowerIntervals.Add(minima[i + 1].X - minima[i].X);
             }
             // Average throws InvalidOperationException when there are fewer than two maxima or two
             // minima. Callers must supply at least two of each.
@@ -303,16 +303,16 @@ namespace melroDor
                 // intervals appears twice.
                 if (upperIntervals[i] < averageUpper - standardDeviationUpper)
                 {
-                    flaggedPeaksUpper.Add(upperMaximas[i]);
-                    flaggedPeaksUpper.Add(upperMaximas[i+1]);
+                    flaggedPeaksUpper.Add(maxima[i]);
+                    flaggedPeaksUpper.Add(maxima[i+1]);
                 }                    
             }
             for (int i = 0; i < lowerIntervals.Count; i++)
             {
                 if (lowerIntervals[i] < averageLower - standardDeviationLower)
                 {
-                    flaggedPeaksLower.Add(upperMinimas[i]);
-                    flaggedPeaksLower.Add(upperMinimas[i + 1]);
+                    flaggedPeaksLower.Add(minima[i]);
+                    flaggedPeaksLower.Add(minima[i + 1]);
                 }
             }
 
@@ -326,26 +326,26 @@ namespace melroDor
             // must already be time-ordered for it to mean adjacent peak spacing.
             double standardDeviationUpperLower = Math.Sqrt(allIntervals.Select(value => Math.Pow(value - averageUpperLower, 2)).Sum() / allIntervals.Count);
 
-            List<Tuple<Point, Point>> temp = new List<Tuple<Point, Point>>();
+            List<Tuple<Point, Point>> suspiciousPairs = new List<Tuple<Point, Point>>();
 
             // Only flagged maxima are paired with their neighbouring minima. flaggedPeaksLower is
             // built but never read here.
             for (int i = 0; i < flaggedPeaksUpper.Count; i++)
             {
-                if (upperMinimas.Where(item => item.X < flaggedPeaksUpper[i].X).ToList().Count > 0)
+                if (minima.Where(item => item.X < flaggedPeaksUpper[i].X).ToList().Count > 0)
                 {
-                    Point beforeLower = upperMinimas.Where(item => item.X < flaggedPeaksUpper[i].X).OrderBy(item => item.X).Last();
+                    Point beforeLower = minima.Where(item => item.X < flaggedPeaksUpper[i].X).OrderBy(item => item.X).Last();
                     if (Math.Abs(flaggedPeaksUpper[i].X - beforeLower.X) < averageUpperLower - standardDeviationUpperLower)
                     {
-                        temp.Add(new Tuple<Point, Point>(flaggedPeaksUpper[i], beforeLower));
+                        suspiciousPairs.Add(new Tuple<Point, Point>(flaggedPeaksUpper[i], beforeLower));
                     }
                 }
-                if (upperMinimas.Where(item => item.X > flaggedPeaksUpper[i].X).ToList().Count > 0)
+                if (minima.Where(item => item.X > flaggedPeaksUpper[i].X).ToList().Count > 0)
                 {
-                    Point afterLower = upperMinimas.Where(item => item.X > flaggedPeaksUpper[i].X).OrderBy(item => item.X).First();
+                    Point afterLower = minima.Where(item => item.X > flaggedPeaksUpper[i].X).OrderBy(item => item.X).First();
                     if (Math.Abs(flaggedPeaksUpper[i].X - afterLower.X) < averageUpperLower - standardDeviationUpperLower)
                     {
-                        temp.Add(new Tuple<Point, Point>(flaggedPeaksUpper[i], afterLower));
+                        suspiciousPairs.Add(new Tuple<Point, Point>(flaggedPeaksUpper[i], afterLower));
                     }
                 }
             }
@@ -354,52 +354,52 @@ namespace melroDor
             // Adjacent pairs that share a point are compared. The pair whose other point has the
             // larger |Y| is removed, so the smaller-amplitude partner stays in the returned list.
             // If several Equals checks match, the last matching branch decides.
-            for (int i =0; i < temp.Count - 1;i++)
+            for (int i =0; i < suspiciousPairs.Count - 1;i++)
             {
                 bool foundMatch = false;
                 Point matchedPoint = new Point(0, 0);
                 Point singlePoint = new Point(0, 0);
-                if (temp[i].Item1.Equals(temp[i+1].Item1))
+                if (suspiciousPairs[i].Item1.Equals(suspiciousPairs[i+1].Item1))
                 {
-                    matchedPoint = temp[i].Item2;
-                    singlePoint = temp[i + 1].Item2;
+                    matchedPoint = suspiciousPairs[i].Item2;
+                    singlePoint = suspiciousPairs[i + 1].Item2;
                     foundMatch = true;
                 }
-                if (temp[i].Item1.Equals(temp[i + 1].Item2))
+                if (suspiciousPairs[i].Item1.Equals(suspiciousPairs[i + 1].Item2))
                 {
-                    matchedPoint = temp[i].Item2;
-                    singlePoint = temp[i + 1].Item1;
+                    matchedPoint = suspiciousPairs[i].Item2;
+                    singlePoint = suspiciousPairs[i + 1].Item1;
                     foundMatch = true;
                 }
-                if (temp[i].Item2.Equals(temp[i + 1].Item1))
+                if (suspiciousPairs[i].Item2.Equals(suspiciousPairs[i + 1].Item1))
                 {
-                    matchedPoint = temp[i].Item1;
-                    singlePoint = temp[i + 1].Item2;
+                    matchedPoint = suspiciousPairs[i].Item1;
+                    singlePoint = suspiciousPairs[i + 1].Item2;
                     foundMatch = true;
                 }
-                if (temp[i].Item2.Equals(temp[i + 1].Item2))
+                if (suspiciousPairs[i].Item2.Equals(suspiciousPairs[i + 1].Item2))
                 {
-                    matchedPoint = temp[i].Item1;
-                    singlePoint = temp[i + 1].Item1;
+                    matchedPoint = suspiciousPairs[i].Item1;
+                    singlePoint = suspiciousPairs[i + 1].Item1;
                     foundMatch = true;
                 }
                 if (foundMatch)
                 {
                     if (Math.Abs(matchedPoint.Y) > Math.Abs(singlePoint.Y))
                     {
-                        invalidSuspiciousPairs.Add(temp[i]);
+                        invalidSuspiciousPairs.Add(suspiciousPairs[i]);
                     }
                     else
                     {
-                        invalidSuspiciousPairs.Add(temp[i+1]);
+                        invalidSuspiciousPairs.Add(suspiciousPairs[i+1]);
                     }
                 }
             }
              // Contains and RemoveAll compare tuples by value, so every equal copy of a removed
              // pair is also dropped.
-             temp.RemoveAll(item => invalidSuspiciousPairs.Contains(item));
+             suspiciousPairs.RemoveAll(item => invalidSuspiciousPairs.Contains(item));
             
-            foreach(Tuple<Point,Point> item in temp)
+            foreach(Tuple<Point,Point> item in suspiciousPairs)
             {
                 suspiciousPeaks.Add(item.Item1);
                 suspiciousPeaks.Add(item.Item2);
@@ -523,7 +523,7 @@ namespace melroDor
 
             double retVal;
             List<Point> maximaPointsOrderedByTime;
-            List<int> globalMaximaPeakIndex;
+            List<int> secondaryGlobalMaxIndexes;
             List<Point> maximaPoints = getMaximaPoints(peakPoints);
 
             if (maximaPoints == null){return defaultValue;}
@@ -536,9 +536,9 @@ namespace melroDor
                 maximaPointsOrderedByTime = maximaPoints.Where(item => item.Y > 0).OrderBy(item => item.X).ToList();
                 // This result is overwritten at once. The loop below repeats the same test,
                 // written out for margin 3.
-                globalMaximaPeakIndex = GetSecondaryGlobalMaxIndex(maximaPointsOrderedByTime, margin);
+                secondaryGlobalMaxIndexes = GetSecondaryGlobalMaxIndex(maximaPointsOrderedByTime, margin);
 
-                globalMaximaPeakIndex = new List<int>();
+                secondaryGlobalMaxIndexes = new List<int>();
                 for (int i = getGlobalMaxIndex(maximaPointsOrderedByTime) + 1 + margin; i < maximaPointsOrderedByTime.Count - 1 - margin; i++)
                 {
                     if (maximaPointsOrderedByTime[i].Y > maximaPointsOrderedByTime[i-1].Y)
@@ -547,23 +547,23 @@ namespace melroDor
                                 if (maximaPointsOrderedByTime[i].Y > maximaPointsOrderedByTime[i + 1].Y)
                                     if (maximaPointsOrderedByTime[i].Y > maximaPointsOrderedByTime[i + 2].Y)
                                         if (maximaPointsOrderedByTime[i].Y > maximaPointsOrderedByTime[i + 3].Y)
-                                            globalMaximaPeakIndex.Add(i);
+                                            secondaryGlobalMaxIndexes.Add(i);
                 }
 
-                if (globalMaximaPeakIndex.Count < 1)
+                if (secondaryGlobalMaxIndexes.Count < 1)
                 {
                     return defaultValue;
                 }
 
                 // This cannot trigger, because loop indices stay below Count - 1 - margin.
-                if ((globalMaximaPeakIndex[0] + 2) >= maximaPointsOrderedByTime.Count)
+                if ((secondaryGlobalMaxIndexes[0] + 2) >= maximaPointsOrderedByTime.Count)
                 {
                     return defaultValue;
                 }
 
-                retVal = getCoefficient_b(maximaPointsOrderedByTime[globalMaximaPeakIndex[0]],
-                    maximaPointsOrderedByTime[globalMaximaPeakIndex[0] + 1],
-                    maximaPointsOrderedByTime[globalMaximaPeakIndex[0] + 2],
+                retVal = getCoefficient_b(maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[0]],
+                    maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[0] + 1],
+                    maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[0] + 2],
                     getAveragePeriodInSeconds(maximaPoints));
             }
             catch
@@ -585,7 +585,7 @@ namespace melroDor
             int margin = 3;
             double retVal;
             List<Point> maximaPointsOrderedByTime;
-            List<int> globalMaximaPeakIndex;
+            List<int> secondaryGlobalMaxIndexes;
             List<Point> maximaPoints = getMaximaPoints(peakPoints);
 
             if (maximaPoints == null) { return defaultValue; }
@@ -595,18 +595,18 @@ namespace melroDor
             try
             {
                 maximaPointsOrderedByTime = maximaPoints.Where(item => item.Y > 0).OrderBy(item => item.X).ToList();
-                globalMaximaPeakIndex = GetSecondaryGlobalMaxIndex(maximaPointsOrderedByTime, margin);
+                secondaryGlobalMaxIndexes = GetSecondaryGlobalMaxIndex(maximaPointsOrderedByTime, margin);
 
-                if (globalMaximaPeakIndex.Count < 2)
+                if (secondaryGlobalMaxIndexes.Count < 2)
                 {
                     return defaultValue;
                 }
 
                 // No bounds check on +2 here. An out-of-range index is caught and turns into the
                 // default value.
-                retVal = getCoefficient_b(maximaPointsOrderedByTime[globalMaximaPeakIndex[1]],
-                    maximaPointsOrderedByTime[globalMaximaPeakIndex[1] + 1],
-                    maximaPointsOrderedByTime[globalMaximaPeakIndex[1] + 2],
+                retVal = getCoefficient_b(maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[1]],
+                    maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[1] + 1],
+                    maximaPointsOrderedByTime[secondaryGlobalMaxIndexes[1] + 2],
                     getAveragePeriodInSeconds(maximaPoints));
             }
             catch
@@ -682,7 +682,7 @@ namespace melroDor
         /// </summary>
         /// <param name="upperCoverCurve">curve of the upper covers</param>
         /// <param name="lowerCoverCurve">curve of the lower covers</param>
-        /// <param name="upperIdealCurve">curve of the ideal function for the upper covers, see getIdealCoverCurveNEW</param>
+        /// <param name="upperIdealCurve">curve of the ideal function for the upper covers, see getIdealCoverCurve</param>
         /// <param name="lowerIdealCurve">curve of the ideal function for the lower covers</param>
         /// <returns></returns>
         public static double getCoefficient_Diff2Ideal(List<Point> upperCoverCurve, List<Point> lowerCoverCurve, List<Point> upperIdealCurve, List<Point> lowerIdealCurve)
@@ -722,7 +722,7 @@ namespace melroDor
         }
 
         // Berechnung der durchschnittlichen Schwingungsperiode in Millisekunden
-        public static double getAveragePeriodInMicroSeconds(List<Point> points)
+        public static double getAveragePeriodInMilliseconds(List<Point> points)
         {
             double retVal = 0;
             if (points.Count > 1)
@@ -738,7 +738,7 @@ namespace melroDor
 
         public static double getAveragePeriodInSeconds(List<Point> peakPoints)
         {
-            return getAveragePeriodInMicroSeconds(peakPoints) / 1000;
+            return getAveragePeriodInMilliseconds(peakPoints) / 1000;
         }
 
         public static double getCoefficient_omega0(List<Point> peakPoints)
@@ -749,7 +749,7 @@ namespace melroDor
             {
                 return defaultValue;
             }
-            if (getAveragePeriodInMicroSeconds(getMaximaPoints(peakPoints)) == 0)
+            if (getAveragePeriodInMilliseconds(getMaximaPoints(peakPoints)) == 0)
             {
                 return defaultValue;
             }
@@ -863,9 +863,9 @@ namespace melroDor
         /// <param name="stepSizeInMS"></param>
         /// <param name="isUpper"></param>
         /// <returns></returns>
-        public static List<Point> getIdealCoverCurveNEW(int stepSizeInMS, bool isUpper)
+        public static List<Point> getIdealCoverCurve(int stepSizeInMS, bool isUpper)
         {
-            List<Point> iCCN = new List<Point>();
+            List<Point> idealCoverCurve = new List<Point>();
             // The first point is at 0 and the last is below 8000. A step of 0 or less never ends.
             for (double i = 0; i < EXERCISE_DURATION_IN_MILISECONDS; i += stepSizeInMS)
             {
@@ -874,9 +874,9 @@ namespace melroDor
                     factor = -1;
                 // The envelope is 0.1192*e^(-0.0005 t), mirrored for the lower side. Example:
                 // t=2000 gives 0.1192*e^-1 ≈ 0.0439.
-                iCCN.Add(new Point(i, (0.1192 * Math.Exp(-0.0005 * i))*(factor)));
+                idealCoverCurve.Add(new Point(i, (0.1192 * Math.Exp(-0.0005 * i))*(factor)));
             }
-            return iCCN;
+            return idealCoverCurve;
         }
 
         #endregion

@@ -297,8 +297,8 @@ namespace melroDor
                 listResultParameters[(int)ParameterID.P].Value = Analysis.getCoefficient_P(peakPoints);
                 listResultParameters[(int)ParameterID.Diff2Ideal].Value = Analysis.getCoefficient_Diff2Ideal(Analysis.getCoverCurveUpper(peakPoints),
                                                                                                        Analysis.getCoverCurveLower(peakPoints),
-                                                                                                       Analysis.getIdealCoverCurveNEW(20, true),
-                                                                                                       Analysis.getIdealCoverCurveNEW(20, false));
+                                                                                                       Analysis.getIdealCoverCurve(20, true),
+                                                                                                       Analysis.getIdealCoverCurve(20, false));
                 // ########################################################################
                 // WENN in der "verarbeiteten" vorschwingkurve ein verligang bei 0.1 m/s² gibt, counter_X=1
                 if (listResultParameters[(int)ParameterID.P].Value < 10)

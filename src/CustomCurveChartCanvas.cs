@@ -655,8 +655,8 @@ namespace melroDor
         {
             // true and false select the two halves of the ideal envelope. The 1,2 dash pattern is
             // in multiples of the stroke thickness.
-            drawCurve(Analysis.getIdealCoverCurveNEW(20, true), Colors.ForestGreen, 2, new double[] { 1, 2 });
-            drawCurve(Analysis.getIdealCoverCurveNEW(20, false), Colors.ForestGreen, 2, new double[] { 1, 2 });
+            drawCurve(Analysis.getIdealCoverCurve(20, true), Colors.ForestGreen, 2, new double[] { 1, 2 });
+            drawCurve(Analysis.getIdealCoverCurve(20, false), Colors.ForestGreen, 2, new double[] { 1, 2 });
         }
 
         public void drawCurveDampedMotion(List<Point> curvePoints)

@@ -187,22 +187,22 @@ namespace melroDor
             counterP15 = 0;
         }
 
-        public static AnalysisResults get(MinimalExercise inuputExercise, SubExercise inputSubExercise,
+        public static AnalysisResults get(MinimalExercise inputExercise, SubExercise inputSubExercise,
                                  Axis inputAxis, ParameterProfile inputProfile)
         {
             switch (inputSubExercise)
             {
                 case SubExercise.All:
                     {
-                        return new AnalysisResults(inuputExercise, inputAxis, inputProfile);
+                        return new AnalysisResults(inputExercise, inputAxis, inputProfile);
                     }
                 case SubExercise.OnlyRight:
                     {
-                        return new AnalysisResults(inuputExercise.getMultipleSubExercise(SubExercise.OnlyRight), inputAxis, inputProfile);
+                        return new AnalysisResults(inputExercise.getMultipleSubExercise(SubExercise.OnlyRight), inputAxis, inputProfile);
                     }
                 case SubExercise.OnlyLeft:
                     {
-                        return new AnalysisResults(inuputExercise.getMultipleSubExercise(SubExercise.OnlyLeft), inputAxis, inputProfile);
+                        return new AnalysisResults(inputExercise.getMultipleSubExercise(SubExercise.OnlyLeft), inputAxis, inputProfile);
                     }
                 case SubExercise.Attempt_1_RL:
                 case SubExercise.Attempt_2_LL:
@@ -215,7 +215,7 @@ namespace melroDor
                 case SubExercise.Attempt_9_RL:
                 case SubExercise.Attempt_10_LL:
                     {
-                        return new AnalysisResults(inuputExercise.getSingleSubExercise(inputSubExercise),
+                        return new AnalysisResults(inputExercise.getSingleSubExercise(inputSubExercise),
                                                       inputAxis, inputProfile);
                     }
                 // Any unlisted SubExercise yields defaulted results with the default profile.
@@ -309,8 +309,8 @@ namespace melroDor
                 { counterP15 = 1; }
                 else { counterP15 = 0; }
                 // Eintrag der zählerdaten
-                listResultParameters[(int)ParameterID.Percent10].Value = Convert.ToDouble(counterP10);
-                listResultParameters[(int)ParameterID.Percent15].Value = Convert.ToDouble(counterP15);
+                listResultParameters[(int)ParameterID.Percent10].Value = counterP10;
+                listResultParameters[(int)ParameterID.Percent15].Value = counterP15;
                 // set class
                 setClassResults(1);    // 1 subversuch
             }
@@ -367,8 +367,8 @@ namespace melroDor
                 { listResultParameters[i].Value /= listCount[i]; }
             }
             // counter bestimmen
-            listResultParameters[(int)ParameterID.Percent10].Value = Convert.ToDouble(counterP10);
-            listResultParameters[(int)ParameterID.Percent15].Value = Convert.ToDouble(counterP15);
+            listResultParameters[(int)ParameterID.Percent10].Value = counterP10;
+            listResultParameters[(int)ParameterID.Percent15].Value = counterP15;
             // class
             setClassResults(countCurves);
         }
@@ -384,8 +384,8 @@ namespace melroDor
             listResultParameters[(int)ParameterID.P].ClassRaw = activeProfile.GetParameter(ParameterID.P).getClassRaw(listResultParameters[(int)ParameterID.P].Value);
             // The counter is scaled to a base of 20 before grading. For example, 3 hits over 10
             // curves give 3 * 20 / 10 = 6. With one curve, a hit gives 20.
-            listResultParameters[(int)ParameterID.Percent10].ClassRaw = activeProfile.GetParameter(ParameterID.Percent10).getClassRaw(counterP10 * (20.0 / Convert.ToDouble(curveCount)));
-            listResultParameters[(int)ParameterID.Percent15].ClassRaw = activeProfile.GetParameter(ParameterID.Percent15).getClassRaw(counterP15 * (20.0 / Convert.ToDouble(curveCount)));
+            listResultParameters[(int)ParameterID.Percent10].ClassRaw = activeProfile.GetParameter(ParameterID.Percent10).getClassRaw(counterP10 * (20.0 / curveCount));
+            listResultParameters[(int)ParameterID.Percent15].ClassRaw = activeProfile.GetParameter(ParameterID.Percent15).getClassRaw(counterP15 * (20.0 / curveCount));
             listResultParameters[(int)ParameterID.Diff2Ideal].ClassRaw = activeProfile.GetParameter(ParameterID.Diff2Ideal).getClassRaw(listResultParameters[(int)ParameterID.Diff2Ideal].Value);
             // shortstab_raw
             listResultParameters[(int)ParameterID.ShortStable].Value = Analysis.getCoefficient_ShortStability(counterP10, listResultParameters[(int)ParameterID.Percent10].ClassRounded,
@@ -404,7 +404,7 @@ namespace melroDor
         private double getTotalClassRaw()
         {
             Double raw = 0;
-            Double totalOldProfileWeight = 0;
+            Double totalWeight = 0;
 
             try
             {
@@ -417,15 +417,15 @@ namespace melroDor
                         // + 3*3) / 4 = 2.75.
                         raw += listResultParameters[(int)parameterID].ClassRounded * activeProfile.GetParameter(parameterID).Weight;
 
-                        totalOldProfileWeight += activeProfile.GetParameter(parameterID).Weight;
+                        totalWeight += activeProfile.GetParameter(parameterID).Weight;
                     }
                 }
             }
             catch { return 0; }
 
             // With no enabled valid parameter, the total is 0 and there is no division.
-            if (totalOldProfileWeight > 0)
-                return raw / totalOldProfileWeight;
+            if (totalWeight > 0)
+                return raw / totalWeight;
             else
                 return 0;
         }

@@ -53,11 +53,11 @@ namespace melroDor
             foreach (MicroswingFrame frame in DataFrames)
             {
                 // only frames of the active channels
-                if (HeaderInfo.ActiveChannels.Contains(Convert.ToInt32(frame.DevByte)))
+                if (HeaderInfo.ActiveChannels.Contains(frame.DevByte))
                 {
                     // Only the first BufCount entries of Werte are used, so BufCount must not
                     // exceed the length of Werte.
-                    for (int i = 0; i < Convert.ToInt32(frame.BufCount); i++)
+                    for (int i = 0; i < frame.BufCount; i++)
                     {
                         dummyPoint = new XYZ();
 
@@ -142,7 +142,7 @@ namespace melroDor
             {
             // X and Y are negated again here, on top of any inversion done in getRawDataPoints; Z
             // keeps its sign. No scaling is applied at this step.
-            processedPoints.Add(new XYZ_Accelleration(-1.0 * Convert.ToDouble(rawPoint.X), -1.0 * Convert.ToDouble(rawPoint.Y), (Convert.ToDouble(rawPoint.Z))));
+            processedPoints.Add(new XYZ_Accelleration(-1.0 * rawPoint.X, -1.0 * rawPoint.Y, rawPoint.Z));
             }
             return processedPoints;
         }

@@ -266,12 +266,12 @@ namespace melroDor
                     {
                         case ParameterID.Percent10:
                             resultList.Add(
-                                new DataRow4PrintingSingle(id, ((double)resultData.CountPercent10), resultData.getParameterData(id).ClassRaw, resultData.Profil.GetParameterWeightPercentage(id))
+                                new DataRow4PrintingSingle(id, resultData.CountPercent10, resultData.getParameterData(id).ClassRaw, resultData.Profil.GetParameterWeightPercentage(id))
                             );
                             break;
                         case ParameterID.Percent15:
                             resultList.Add(
-                                new DataRow4PrintingSingle(id, ((double)resultData.CountPercent15), resultData.getParameterData(id).ClassRaw, resultData.Profil.GetParameterWeightPercentage(id))
+                                new DataRow4PrintingSingle(id, resultData.CountPercent15, resultData.getParameterData(id).ClassRaw, resultData.Profil.GetParameterWeightPercentage(id))
                             );
                             break;
                         default:
@@ -300,14 +300,14 @@ namespace melroDor
                         case ParameterID.Percent10:
                             resultList.Add(
                                 new DataRow4PrintingCompare(
-                                    id, ((double)resultDataLeft.CountPercent10), ((double)resultDataRight.CountPercent10), resultDataLeft.getParameterData(id).ClassRaw, resultDataRight.getParameterData(id).ClassRaw, resultDataLeft.Profil.GetParameterWeightPercentage(id)
+                                    id, resultDataLeft.CountPercent10, resultDataRight.CountPercent10, resultDataLeft.getParameterData(id).ClassRaw, resultDataRight.getParameterData(id).ClassRaw, resultDataLeft.Profil.GetParameterWeightPercentage(id)
                                 )
                             );
                             break;
                         case ParameterID.Percent15:
                             resultList.Add(
                                 new DataRow4PrintingCompare(
-                                    id, ((double)resultDataLeft.CountPercent15), ((double)resultDataRight.CountPercent15), resultDataLeft.getParameterData(id).ClassRaw, resultDataRight.getParameterData(id).ClassRaw, resultDataLeft.Profil.GetParameterWeightPercentage(id)
+                                    id, resultDataLeft.CountPercent15, resultDataRight.CountPercent15, resultDataLeft.getParameterData(id).ClassRaw, resultDataRight.getParameterData(id).ClassRaw, resultDataLeft.Profil.GetParameterWeightPercentage(id)
                                 )
                             );
                             break;

@@ -48,7 +48,7 @@ namespace melroDor
 
         /// <summary>
         /// Maps each parameter to its row tooltip so the weight text can be added in a loop;
-        /// rebuilt on every call to iniBallonTips.
+        /// rebuilt on every call to initBallonTips.
         /// </summary>
         private Dictionary<ParameterID, ToolTip> tooltips;
 
@@ -149,7 +149,7 @@ namespace melroDor
             Button_PrintCompareResults.Content = Localization.getText(TextID.button_print);
 
             //tooltips
-            iniBallonTips();
+            initBallonTips();
         }
 
         //init ui values
@@ -174,10 +174,10 @@ namespace melroDor
 
 
             //tooltips
-            iniBallonTips();
+            initBallonTips();
         }
 
-        private void iniBallonTips()
+        private void initBallonTips()
         {
             tooltips = new Dictionary<ParameterID, ToolTip>()
             {
@@ -209,7 +209,7 @@ namespace melroDor
             foreach (var tooltip in tooltips)
             {
                 // The weight text is appended to the current content, not written over it, so this
-                // relies on iniBallonTips having just set the base text.
+                // relies on initBallonTips having just set the base text.
                 tooltip.Value.Content = string.Concat(tooltip.Value.Content
                     , "\n\n", Localization.getText(TextID.weight), ": ",
                     UIHelper.getRounded2DigitsOrNone(profile.GetParameter(tooltip.Key).Weight), " : ",

@@ -51,7 +51,7 @@ namespace melroDor
         {
             // Both combo boxes get the widest of all languages' prompt texts, so switching
             // language does not resize the left column.
-            var widht = new List<double>();
+            var widths = new List<double>();
             var dataExercises = new List<string>();
             var dataAttempts = new List<string>();
             foreach (var entry in Localization.getTextAllLanguages(TextID.choose_exercise))
@@ -62,12 +62,12 @@ namespace melroDor
             {
                 dataAttempts.Add(entry.Value);
             }
-            widht.Add(UIHelper.getPreferedWidth(this.ComboBox_Exercises, dataExercises));
-            widht.Add(UIHelper.getPreferedWidth(this.ComboBox_SubExercises, dataAttempts));
+            widths.Add(UIHelper.getPreferedWidth(this.ComboBox_Exercises, dataExercises));
+            widths.Add(UIHelper.getPreferedWidth(this.ComboBox_SubExercises, dataAttempts));
 
             // The same minimum width is applied to both boxes so they line up in the group box.
-            this.ComboBox_Exercises.MinWidth = widht.Max();
-            this.ComboBox_SubExercises.MinWidth = widht.Max();
+            this.ComboBox_Exercises.MinWidth = widths.Max();
+            this.ComboBox_SubExercises.MinWidth = widths.Max();
         }
 
         // Language
@@ -429,18 +429,18 @@ namespace melroDor
             setTextBlockValue(ParameterID.Percent15, "-");
             setTextBlockValue(ParameterID.Diff2Ideal, "-");
 
-            setTextBlockClass(ParameterID.b1, (int)0);
-            setTextBlockClass(ParameterID.b2, (int)0);
-            setTextBlockClass(ParameterID.b3, (int)0);
-            setTextBlockClass(ParameterID.Q, (int)0);
-            setTextBlockClass(ParameterID.P, (int)0);
-            setTextBlockClass(ParameterID.ShortStable, (int)0);
-            setTextBlockClass(ParameterID.Percent10, (int)0);
-            setTextBlockClass(ParameterID.Percent15, (int)0);
-            setTextBlockClass(ParameterID.Diff2Ideal, (int)0);
+            setTextBlockClass(ParameterID.b1, 0);
+            setTextBlockClass(ParameterID.b2, 0);
+            setTextBlockClass(ParameterID.b3, 0);
+            setTextBlockClass(ParameterID.Q, 0);
+            setTextBlockClass(ParameterID.P, 0);
+            setTextBlockClass(ParameterID.ShortStable, 0);
+            setTextBlockClass(ParameterID.Percent10, 0);
+            setTextBlockClass(ParameterID.Percent15, 0);
+            setTextBlockClass(ParameterID.Diff2Ideal, 0);
 
             // Class 0 is used as the "unknown" marker, matching the Class0 legend entry.
-            setTextBlockTotal((int)0);
+            setTextBlockTotal(0);
         }
 
         private void resetAxisSelection()
@@ -480,7 +480,7 @@ namespace melroDor
 
             // The order of this list defines the combo index used by updateSubExercises;
             // reordering entries here requires the same change to the SubExercise enum order.
-            var mylist = new List<KeyValuePair<SubExercise, string>>{
+            var subExerciseTexts = new List<KeyValuePair<SubExercise, string>>{
                             new KeyValuePair<SubExercise, string>(SubExercise.All, Localization.getText(TextID.attempts_all)),
                             new KeyValuePair<SubExercise, string>(SubExercise.OnlyRight, Localization.getText(TextID.attempts_right)),
                             new KeyValuePair<SubExercise, string>(SubExercise.OnlyLeft, Localization.getText(TextID.attempts_left)),
@@ -496,7 +496,7 @@ namespace melroDor
                             new KeyValuePair<SubExercise, string>(SubExercise.Attempt_10_LL, Localization.getText(TextID.attempts_single) + " #10 - " + Localization.getText(TextID.leg_left))
             };
 
-            foreach (var entry in mylist)
+            foreach (var entry in subExerciseTexts)
             {
                 item = new ComboBoxItem();
                 item.Content = entry.Value;

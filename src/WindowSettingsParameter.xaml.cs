@@ -462,7 +462,7 @@ namespace melroDor
 
         private void addNewProfile()
         {
-            ParameterProfile newParameter;
+            ParameterProfile newProfile;
             WindowParameterNamePrompt childWindow;
             while (true)
             {
@@ -492,11 +492,11 @@ namespace melroDor
                 }
             }
             // Initial default values
-            newParameter = ParameterProfile.GetDefault_9Parameters();
+            newProfile = ParameterProfile.GetDefault_9Parameters();
             // Rename
-            newParameter.name = childWindow.Response.Trim();
+            newProfile.name = childWindow.Response.Trim();
             // Insert
-            listProfiles.Add(newParameter);
+            listProfiles.Add(newProfile);
             // Set to last added
             selectedProfileIndex = listProfiles.Count - 1;            
         }

@@ -29,7 +29,7 @@ namespace melroDor
                     listSymptoms = new List<string>();
                 }
 
-                updateSymptonTextbox();
+                updateSymptomListBox();
             }
         }
 
@@ -80,7 +80,7 @@ namespace melroDor
             }
         }
 
-        private void updateSymptonTextbox()
+        private void updateSymptomListBox()
         {
             Listbox_Symptoms.Items.Clear();
 
@@ -151,7 +151,7 @@ namespace melroDor
         private void Button_Cancel_Click(object sender, RoutedEventArgs e)
         {
             // Reloads the list box from the unchanged listSymptoms, dropping unsaved edits.
-            updateSymptonTextbox();
+            updateSymptomListBox();
             Close();
         }
 

@@ -10,7 +10,7 @@ using System.Windows.Shapes;
 namespace melroDor
 {
     /// <summary>
-    /// Renders one calibration curve onto a WPF Canvas that it sizes to 1600 x 800 pixels. All
+    /// Renders one acceleration curve onto a WPF Canvas that it sizes to 1600 x 800 pixels. All
     /// scale and layout values are static, so every instance shares the same axes and plot area.
     /// </summary>
     class CustomCurveChartCanvas
@@ -27,7 +27,7 @@ namespace melroDor
 
         // Messgerätabhängige Variablen
         private static double valueXMin = 0;                                                // Mindestwert in Sekunden
-        private static double valueXMax = 8000;                                              // Maximalwert in Sekunden (8 Sekunden sind im C-System 8000 dp)
+        private static double valueXMax = Analysis.EXERCISE_DURATION_IN_MILISECONDS;        // Maximalwert in Sekunden (8 Sekunden sind im C-System 8000 dp)
         private static double valueXLength = valueXMax - valueXMin;                         // Länge der X-Achse in Sekunden
         private static double dashHoriMajorIntervall = 1000;                                // Intervall zwischen zwei Hauptstrichen in Sekunden (1000 dp)
         private static double dashHoriMinorIntervall = 200;                                 // Intervall zwischen zwei Nebenstrichen in Sekunden(200 dp)
@@ -270,24 +270,24 @@ namespace melroDor
             {
                 int pixelInt = (int)pixel;
 
-                dashRight = new Line();
-                dashRight.X1 = pxGraphLeft - pxDashVertMajorSize / 2;
-                dashRight.Y1 = pixelInt;
-                dashRight.X2 = pxGraphLeft + pxDashVertMajorSize / 2;
-                dashRight.Y2 = pixelInt;
-                dashRight.StrokeThickness = 1;
-                dashRight.Stroke = new SolidColorBrush(Colors.Black);
-
                 dashLeft = new Line();
-                dashLeft.X1 = pxGraphRight - pxDashVertMajorSize / 2;
+                dashLeft.X1 = pxGraphLeft - pxDashVertMajorSize / 2;
                 dashLeft.Y1 = pixelInt;
-                dashLeft.X2 = pxGraphRight;
+                dashLeft.X2 = pxGraphLeft + pxDashVertMajorSize / 2;
                 dashLeft.Y2 = pixelInt;
                 dashLeft.StrokeThickness = 1;
                 dashLeft.Stroke = new SolidColorBrush(Colors.Black);
 
-                dashesVert.Add(dashRight);
+                dashRight = new Line();
+                dashRight.X1 = pxGraphRight - pxDashVertMajorSize / 2;
+                dashRight.Y1 = pixelInt;
+                dashRight.X2 = pxGraphRight;
+                dashRight.Y2 = pixelInt;
+                dashRight.StrokeThickness = 1;
+                dashRight.Stroke = new SolidColorBrush(Colors.Black);
+
                 dashesVert.Add(dashLeft);
+                dashesVert.Add(dashRight);
 
                 text = new TextBlock();
                 ScaleTransform transform = new ScaleTransform(1.4, 1.4);
@@ -309,24 +309,24 @@ namespace melroDor
             {
                 int pixelInt = (int)pixel;
 
-                dashRight = new Line();
-                dashRight.X1 = pxGraphLeft - pxDashVertMinorSize / 2;
-                dashRight.Y1 = pixelInt;
-                dashRight.X2 = pxGraphLeft + pxDashVertMinorSize / 2;
-                dashRight.Y2 = pixelInt;
-                dashRight.StrokeThickness = 1;
-                dashRight.Stroke = new SolidColorBrush(Colors.Black);
-
                 dashLeft = new Line();
-                dashLeft.X1 = pxGraphRight - pxDashVertMinorSize / 2;
+                dashLeft.X1 = pxGraphLeft - pxDashVertMinorSize / 2;
                 dashLeft.Y1 = pixelInt;
-                dashLeft.X2 = pxGraphRight;
+                dashLeft.X2 = pxGraphLeft + pxDashVertMinorSize / 2;
                 dashLeft.Y2 = pixelInt;
                 dashLeft.StrokeThickness = 1;
                 dashLeft.Stroke = new SolidColorBrush(Colors.Black);
 
-                dashesVert.Add(dashRight);
+                dashRight = new Line();
+                dashRight.X1 = pxGraphRight - pxDashVertMinorSize / 2;
+                dashRight.Y1 = pixelInt;
+                dashRight.X2 = pxGraphRight;
+                dashRight.Y2 = pixelInt;
+                dashRight.StrokeThickness = 1;
+                dashRight.Stroke = new SolidColorBrush(Colors.Black);
+
                 dashesVert.Add(dashLeft);
+                dashesVert.Add(dashRight);
             }
 
 

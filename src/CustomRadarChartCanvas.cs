@@ -99,7 +99,7 @@ namespace melroDor
 
                 // Subtracting 90° puts axis 0 straight up, and the positive angle steps go
                 // clockwise because screen Y points down.
-                double radian = DegreeToRadian(-90 + (360.0 / (double)axisCount) * (double)axisSelected);
+                double radian = DegreeToRadian(-90 + (360.0 / axisCount) * axisSelected);
 
                 double axisPxX = pxCenter.X + (Math.Cos(radian) * chartRadiusMaxPixel * distanceFromCenterInPercent);
                 double axisPxY = pxCenter.Y + (Math.Sin(radian) * chartRadiusMaxPixel * distanceFromCenterInPercent);
@@ -198,14 +198,14 @@ namespace melroDor
         {
             double scaleLabel = 5.0;
             // Labels sit at 115 % of the largest radius, just outside the outer ring.
-            double lablePosOffset = 1.15;
+            double labelPosOffset = 1.15;
 
             drawAxis(axisNames.Count);
 
             for (int i = 0; i < axisNames.Count; i++)
             {
 
-                var pointDrawn = getPointOnAxis(axisNames.Count, i, lablePosOffset);
+                var pointDrawn = getPointOnAxis(axisNames.Count, i, labelPosOffset);
 
                 drawTextBlock(canvas, pointDrawn.X, pointDrawn.Y, axisNames[i], scaleLabel, Colors.Black);
             }

@@ -111,8 +111,7 @@ namespace melroDor
 
             using (ICryptoTransform encryptor = encryptionAlgorithm.CreateEncryptor())
             {
-                String encryptedData = Convert.ToBase64String(encryptor.TransformFinalBlock(textAsBytes, 0, textAsBytes.Length));
-                return encryptedData;
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(textAsBytes, 0, textAsBytes.Length));
             }
         } /// END OF PUBLIC Encrypt256
         

@@ -401,7 +401,7 @@ namespace melroDor
         {
             string[] arrCmdArgs = Environment.GetCommandLineArgs();
             Dictionary<string, string> cmdArgs = new Dictionary<string, string>();
-            int exerciseID = -1;
+            int exerciseID = NO_SELECTION;
 
             // Reads arguments as key/value pairs starting at index 1, which skips the executable
             // path. For example, "app.exe -exercise 42" gives {"-exercise": "42"}. A trailing key
@@ -416,10 +416,10 @@ namespace melroDor
             }
             catch
             {
-                exerciseID = -1;
+                exerciseID = NO_SELECTION;
             }
 
-            if (exerciseID == -1)
+            if (exerciseID == NO_SELECTION)
                 return;
 
             try
@@ -430,7 +430,7 @@ namespace melroDor
                 // nothing later acts on it.
                 if (this.selectedPatientID < 0)
                 {
-                    this.selectedPatientID = -1;
+                    this.selectedPatientID = NO_SELECTION;
                     ErrorCodes.Add(ErrorCodesTypes.DB_ExerciseNotFound);
                     showErrorMessages();
                     return;
@@ -606,8 +606,7 @@ namespace melroDor
                     MenuItem_Settings_Language.Items.Add(item);
                     // Keeps the item per language so the click handler can map the clicked item
                     // back to its language.
-                    this.languageMenuItems.Add(language,
-                        ((MenuItem)MenuItem_Settings_Language.Items.GetItemAt(MenuItem_Settings_Language.Items.Count - 1)));
+                    this.languageMenuItems.Add(language, item);
                 }
 
                 // Checks the menu entry of the current language. ActiveLanguage must be one of the

@@ -21,7 +21,7 @@ namespace melroDor
                 foreach (KeyValuePair<int, DateTime> item in sortedResultsList)
                 {
                     ComboBoxItem tmpItem = new ComboBoxItem();
-                    tmpItem.Content = Convert.ToString(item.Value.ToString());
+                    tmpItem.Content = item.Value.ToString();
                     tmpItem.Tag = item.Key;
                     resultList.Add(tmpItem);
                 }

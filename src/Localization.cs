@@ -26,7 +26,7 @@ namespace melroDor
         private static LanguageID defaultLanguage = LanguageID.ger;
 
         /// <summary>
-        /// Not referenced by any member shown here. Missing default texts return "&lt;NO
+        /// Not referenced by any member. Missing default texts return "&lt;NO
         /// DEFAULT&gt;" instead.
         /// </summary>
         private const string LANGUAGE_UNKNOWN = "<LANGUAGE UNKNOWN>";
@@ -204,7 +204,7 @@ namespace melroDor
         /// Gets the text for the specified language and text ID.
         /// This is mainly used by the page content and in configuration dialogs.
         /// </summary>
-        /// <param name="language">Language to use available the localized text sets.</param>
+        /// <param name="language">Language whose localized text set is used.</param>
         /// <param name="textID">Text ID for the text.</param>
         /// <returns>Localized text or the default text.</returns>
         public static string getText(LanguageID language, TextID textID)
@@ -240,9 +240,9 @@ namespace melroDor
         /// <summary>
         /// Adds a localized text to the set of all currently loaded localization files.
         /// </summary>
-        /// <param name="language">Localization equal.</param>
+        /// <param name="language">Language of the text.</param>
         /// <param name="textID">Text ID to set.</param>
-        /// <param name="content">Text in the equal language.</param>
+        /// <param name="content">Text in that language.</param>
         public static void addText(LanguageID language, TextID textID, string content)
         {
             // Lazily creates the dictionary, so that null keeps meaning "no localization loaded".

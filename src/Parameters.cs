@@ -88,7 +88,7 @@ namespace melroDor
     }
 
     /// <summary> Parameter Class, speichert notwendige Daten eines Parameters
-    /// Um umrechnungen zu vereinfachen,withden alle Borderwerte einheitlich als 
+    /// Um umrechnungen zu vereinfachen, werden alle Borderwerte einheitlich als 
     /// Borderwert_&lt;schlechter&gt;_&lt;besser&gt; gespeichert
     /// Beispiel: BorderValue 1.0_1.2 -> 1.2 ist besser (unabhängig von direction!)
     /// </summary> 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using melroDor;
 
-// Builds exercise blobs in the layout MicroSwing 6 stores them (shared/DESIGN.md).
+// Builds exercise blobs in the layout MicroSwing 6 stores them, as Exercise reads them.
 internal static class ExerciseBytes
 {
     public static byte[] Header(byte[] channels, byte[] axes, byte[] inverts)
